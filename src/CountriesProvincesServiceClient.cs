@@ -1,4 +1,5 @@
 using System;
+using System.Net.Http;
 using System.Threading.Tasks;
 using Microsoft.AspNetCore.Mvc;
 using Microsoft.Extensions.Configuration;
@@ -35,9 +36,9 @@ namespace GALREVAN.Dictionary.CountriesProvinces.Client
             // 20.
             url += $"?page={page}&size={size}";
 
-            BuildHttpClient(applicationId);
+            var request = BuildHttpRequest(applicationId, url);
 
-            var httpResponseMessage = await Client.GetAsync(url);
+            var httpResponseMessage = await Client.SendAsync(request);
             var response = JsonConvert.DeserializeObject<ResponsePagination<CountryResponseModel>>(await httpResponseMessage.Content.ReadAsStringAsync());
 
             // A missing body or a null Data both give null, so callers cannot tell a failed
@@ -51,9 +52,9 @@ namespace GALREVAN.Dictionary.CountriesProvinces.Client
             // The country code goes into the path without escaping.
             string url = BuildUrl(applicationId, baseUrl + "/" + countryCode);
 
-            BuildHttpClient(applicationId);
+            var request = BuildHttpRequest(applicationId, url);
 
-            var httpResponseMessage = await Client.GetAsync(url);
+            var httpResponseMessage = await Client.SendAsync(request);
             var response = JsonConvert.DeserializeObject<ResponseObject<Country>>(await httpResponseMessage.Content.ReadAsStringAsync());
 
             if (response == null || response.Data == null) return null;
@@ -65,9 +66,9 @@ namespace GALREVAN.Dictionary.CountriesProvinces.Client
             string url = BuildUrl(applicationId, baseUrl + "/" + countryCode + "/provinces");
             url += $"?page={page}&size={size}";
 
-            BuildHttpClient(applicationId);
+            var request = BuildHttpRequest(applicationId, url);
 
-            var httpResponseMessage = await Client.GetAsync(url);
+            var httpResponseMessage = await Client.SendAsync(request);
             var response = JsonConvert.DeserializeObject<ResponsePagination<ProvinceResponseModel>>(await httpResponseMessage.Content.ReadAsStringAsync());
 
             if (response == null || response.Data == null) return null;
@@ -79,9 +80,9 @@ namespace GALREVAN.Dictionary.CountriesProvinces.Client
             string url = BuildUrl(applicationId, $"{baseUrl}/{countryCode}/provinces/{provinceId}/districts");
             url += $"?page={page}&size={size}";
 
-            BuildHttpClient(applicationId);
+            var request = BuildHttpRequest(applicationId, url);
 
-            var httpResponseMessage = await Client.GetAsync(url);
+            var httpResponseMessage = await Client.SendAsync(request);
             var response = JsonConvert.DeserializeObject<ResponsePagination<DistrictResponseModel>>(await httpResponseMessage.Content.ReadAsStringAsync());
 
             if (response == null || response.Data == null) return null;
@@ -93,9 +94,9 @@ namespace GALREVAN.Dictionary.CountriesProvinces.Client
             string url = BuildUrl(applicationId, $"{baseUrl}/{countryCode}/provinces/{provinceId}/districts/{districtId}/wards");
             url += $"?page={page}&size={size}";
 
-            BuildHttpClient(applicationId);
+            var request = BuildHttpRequest(applicationId, url);
 
-            var httpResponseMessage = await Client.GetAsync(url);
+            var httpResponseMessage = await Client.SendAsync(request);
             var response = JsonConvert.DeserializeObject<ResponsePagination<WardResponseModel>>(await httpResponseMessage.Content.ReadAsStringAsync());
 
             if (response == null || response.Data == null) return null;
@@ -104,19 +105,19 @@ namespace GALREVAN.Dictionary.CountriesProvinces.Client
 
 
         /// <summary>
-        /// Headers are removed before being added because Add on default headers keeps earlier
+        /// Headers go on each request, not on the Client's default headers: Add there keeps earlier
         /// values, so reuse would send the previous tenant's id and key too. Since these are shared
-        /// default headers, concurrent calls for different tenants on one Client can interleave.
+        /// by every call on one Client, concurrent calls for different tenants would interleave.
         /// </summary>
-        protected virtual void BuildHttpClient(Guid applicationId)
+        protected virtual HttpRequestMessage BuildHttpRequest(Guid applicationId, string url)
         {
             var settings = GetCountriesProvincesSettings(applicationId);
+            var request = new HttpRequestMessage(HttpMethod.Get, url);
 
-            Client.DefaultRequestHeaders.Remove("X-ApplicationId");
-            Client.DefaultRequestHeaders.Add("X-ApplicationId", applicationId.ToString());
+            request.Headers.Add("X-ApplicationId", applicationId.ToString());
 
-            Client.DefaultRequestHeaders.Remove("Authorization");
-            Client.DefaultRequestHeaders.Add("Authorization", "Bearer " + settings.PublicKey);
+            request.Headers.Add("Authorization", "Bearer " + settings.PublicKey);
+            return request;
         }
 
         /// <summary>

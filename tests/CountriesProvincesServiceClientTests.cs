@@ -27,6 +27,7 @@ namespace GALREVAN.Dictionary.CountriesProvinces.Client.Tests
             _server = Process.Start(new ProcessStartInfo("dotnet", $"run --no-build --project {project} -- --urls {_baseUrl}") { RedirectStandardOutput = true });
             string line;
             while ((line = _server.StandardOutput.ReadLine()) != null && !line.Contains("Application started")) { }
+            _ = _server.StandardOutput.ReadToEndAsync();
         }
 
         /// <summary>
@@ -117,6 +118,8 @@ namespace GALREVAN.Dictionary.CountriesProvinces.Client.Tests
             Assert.NotNull(await _client.GetCountries(Default));
             Assert.NotNull(await _client.GetCountries(Tenant));
             Assert.Null(await _client.GetCountries(Guid.NewGuid()));
+            var calls = Enumerable.Range(0, 5000).Select(i => Task.Run(() => _client.GetCountries(i % 2 == 0 ? Tenant : Default)));
+            Assert.All(await Task.WhenAll(calls), Assert.NotNull);
         }
     }
 }

@@ -11,8 +11,9 @@ namespace GALREVAN.Dictionary.CountriesProvinces.Client
             // Binds the CountriesProvincesServiceSettings section once at startup. It is the
             // fallback for tenants that have no section of their own, and it is null when the
             // section is absent.
+            // Empty settings are registered then, so tenants with their own section still work.
             var settings = configuration.GetSection("CountriesProvincesServiceSettings").Get<CountriesProvincesServiceSettings>();
-            services.AddSingleton(typeof(CountriesProvincesServiceSettings), settings);
+            services.AddSingleton(typeof(CountriesProvincesServiceSettings), settings ?? new CountriesProvincesServiceSettings());
 
             // Scoped lifetime gives each scope its own client, so header changes stay within that
             // scope.

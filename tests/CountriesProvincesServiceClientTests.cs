@@ -34,7 +34,7 @@ namespace GALREVAN.Dictionary.CountriesProvinces.Client.Tests
         /// Resolves the client as a host does: the default section, a section for TenantId with its
         /// own key, IConfiguration registered, the library's registration and a scope.
         /// </summary>
-        public IServiceScope CreateScope()
+        public IServiceScope CreateScope(bool withDefault = true)
         {
             var configuration = new ConfigurationBuilder().AddInMemoryCollection(new Dictionary<string, string>
             {
@@ -42,7 +42,7 @@ namespace GALREVAN.Dictionary.CountriesProvinces.Client.Tests
                 ["CountriesProvincesServiceSettings:PublicKey"] = "default-key",
                 [TenantId + ":ServiceBaseUrl"] = _baseUrl,
                 [TenantId + ":PublicKey"] = "tenant-one-key",
-            }).Build();
+            }.Where(p => withDefault || p.Key.StartsWith(TenantId))).Build();
             var services = new ServiceCollection().AddSingleton<IConfiguration>(configuration);
             return services.RegisterCountriesProvincesClientComponents(configuration).BuildServiceProvider().CreateScope();
         }
@@ -63,13 +63,15 @@ namespace GALREVAN.Dictionary.CountriesProvinces.Client.Tests
         }
 
         [Fact]
-        public void Register_ResolvesOneRealClientPerScope()
+        public async Task Register_ResolvesOneRealClientPerScope()
         {
             var scope = _fixture.CreateScope();
             var client = scope.ServiceProvider.GetRequiredService<ICountriesProvincesServiceClient>();
             Assert.IsType<CountriesProvincesServiceClient>(client);
             Assert.Same(client, scope.ServiceProvider.GetRequiredService<ICountriesProvincesServiceClient>());
             Assert.NotSame(client, scope.ServiceProvider.CreateScope().ServiceProvider.GetRequiredService<ICountriesProvincesServiceClient>());
+            var tenantOnly = _fixture.CreateScope(withDefault: false).ServiceProvider.GetRequiredService<ICountriesProvincesServiceClient>();
+            Assert.NotNull(await tenantOnly.GetCountries(Tenant));
         }
 
         [Fact]

@@ -31,8 +31,9 @@ namespace GALREVAN.Dictionary.CountriesProvinces.Client.Tests
         }
 
         /// <summary>
-        /// Resolves the client as a host does: the default section, a section for TenantId with its
-        /// own key, IConfiguration registered, the library's registration and a scope.
+        /// Resolves the client as a host does: the default section (unless withDefault is false), a
+        /// section for TenantId with its own key, IConfiguration registered, the library's
+        /// registration and a scope.
         /// </summary>
         public IServiceScope CreateScope(bool withDefault = true)
         {
